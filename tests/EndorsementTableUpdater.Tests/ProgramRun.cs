@@ -1,0 +1,66 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace EndorsementTableUpdater.Tests
+{
+    // The built program, laid out as bin/Debug/<program> under its own root folder, run as a user runs it
+    // on a fresh copy of the sample server stubs/Dev_KVSelect.
+    public sealed class ProgramRun : IDisposable
+    {
+        private readonly string folder = Directory.CreateTempSubdirectory("endorsements").FullName;
+
+        public ProgramRun()
+        {
+            var sample = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(sample.FullName, "stubs", "Dev_KVSelect")))
+                sample = sample.Parent;
+            Copy(Path.Combine(sample.FullName, "stubs", "Dev_KVSelect"), ServerData);
+            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*.*"))
+                if (Path.GetFileName(file).StartsWith("BELLANEX_") || Path.GetFileName(file).StartsWith("SoftPro."))
+                    Copy(file, Path.Combine(ProgramRoot, "bin", "Debug", Path.GetFileName(file)));
+        }
+
+        public string ServerData => Path.Combine(folder, "Dev_KVSelect");
+
+        public string ProgramRoot => Path.Combine(folder, "program");
+
+        public string Output { get; private set; }
+
+        public int ExitCode { get; private set; }
+
+        public ProgramRun Run()
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(ProgramRoot, "bin", "Debug", "BELLANEX_Endorsement_Table_Updater.dll"));
+            start.Environment["SELECT_SERVER_DATA"] = ServerData;
+            using (Process process = Process.Start(start))
+            {
+                process.StandardInput.Close();
+                var errors = process.StandardError.ReadToEndAsync();
+                Output = process.StandardOutput.ReadToEnd() + errors.Result;
+                process.WaitForExit();
+                ExitCode = process.ExitCode;
+            }
+            return this;
+        }
+
+        public string[] Table(string state) => File.ReadAllLines(Path.Combine(ServerData, "lookups", "Endorsement (" + state + ").tsv"));
+
+        public string[] Row(string state, string endorsement) =>
+            Table(state).Select(line => line.Split('\t')).Single(row => row[5] == endorsement);
+
+        public void Dispose() => Directory.Delete(folder, true);
+
+        private static void Copy(string source, string target)
+        {
+            foreach (string file in File.Exists(source) ? new[] { source } : Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string to = File.Exists(source) ? target : Path.Combine(target, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(file, to);
+            }
+        }
+    }
+}

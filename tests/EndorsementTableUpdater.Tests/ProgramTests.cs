@@ -1,0 +1,30 @@
+using System;
+using Xunit;
+
+namespace EndorsementTableUpdater.Tests
+{
+    public class ProgramTests : IClassFixture<ProgramRun>
+    {
+        private const string IssuedDate = "Value = {{.Parent{TitleProduct}.IssuedDate}}";
+        private const string EffectiveDate = "Value = {{.Parent{TitleProduct}.EffectiveDate}}";
+        private readonly ProgramRun run;
+
+        public ProgramTests(ProgramRun run)
+        {
+            this.run = run.Output == null ? run.Run() : run;
+        }
+
+        // Each missing endorsement gets a row read from its VAR_ document.
+        [Theory]
+        [InlineData("TX", "ALTA_9_06", "ALTA 9.06", "ALTA Endorsement 9.06 ", "ALTA 9.06 Restrictions, Encroachments, Minerals ", "2012-04-02")]
+        [InlineData("FL", "FL_9_1A", "FL 9_1A", "Owner's Policy (Rev. 1-15-14) Adopted 10/1/08 ", "Florida Form 9.1A ", "2008-10-01")]
+        [InlineData("FL", "ALTA_8_1", "ALTA 8.1", "ALTA Endorsement 8.1 ", "ALTA 8.1 Environmental Protection Lien ", "")]
+        [InlineData("FL", "FL_Navigational", "FL Navigational", "Missing Document", "Missing Document", "")]
+        public void AddsRowFromVarDocument(string state, string lookupCode, string code, string description, string shortDescription, string revisedDate)
+        {
+            Assert.Equal(0, run.ExitCode);
+            Assert.Equal(new[] { lookupCode, code, description, "1", "END", "End_" + lookupCode, shortDescription, IssuedDate, EffectiveDate, revisedDate },
+                run.Row(state, "End_" + lookupCode));
+        }
+    }
+}
