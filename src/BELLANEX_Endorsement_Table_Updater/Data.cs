@@ -195,8 +195,8 @@ namespace EndorsementTableUpdater
         public static void AddCSVLine(string csvLine)
         {
             string time = DateTime.Now.ToString("yyyyMMdd");
-            string directoryString = Program.rootDirectory + "\\Reports\\" + time;
-            string CSV = "\\EndorsementTableUpdaterReport.csv";
+            string directoryString = Program.rootDirectory + "/Reports/" + time;
+            string CSV = "/EndorsementTableUpdaterReport.csv";
             string directoryPointString = directoryString + CSV;
 
             // Determine whether the directory exists. 
@@ -219,7 +219,8 @@ namespace EndorsementTableUpdater
         public static void WriteCSVComplete()
         {
             string time = DateTime.Now.ToString("yyyyMMdd");
-            string directoryString = Program.rootDirectory + "\\Reports\\" + time + "\\EndorementTableComplete.csv";
+            string directoryString = Program.rootDirectory + "/Reports/" + time + "/EndorementTableComplete.csv";
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(directoryString));
             if (!System.IO.File.Exists(directoryString))
             {
                 System.IO.File.WriteAllText(directoryString, " ");

@@ -51,6 +51,10 @@ namespace EndorsementTableUpdater.Tests
         public string[] Row(string state, string endorsement) =>
             Table(state).Select(line => line.Split('\t')).Single(row => row[5] == endorsement);
 
+        public string Report(string file) => Path.Combine(ProgramRoot, "Reports", DateTime.Now.ToString("yyyyMMdd"), file);
+
+        public string[] Tables() => Directory.GetFiles(Path.Combine(ServerData, "lookups")).Select(File.ReadAllText).ToArray();
+
         public void Dispose() => Directory.Delete(folder, true);
 
         private static void Copy(string source, string target)

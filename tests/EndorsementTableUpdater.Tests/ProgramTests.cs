@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace EndorsementTableUpdater.Tests
@@ -25,6 +27,31 @@ namespace EndorsementTableUpdater.Tests
             Assert.Equal(0, run.ExitCode);
             Assert.Equal(new[] { lookupCode, code, description, "1", "END", "End_" + lookupCode, shortDescription, IssuedDate, EffectiveDate, revisedDate },
                 run.Row(state, "End_" + lookupCode));
+        }
+
+        [Fact]
+        public void ReportsEachRowAddedAndCompletes()
+        {
+            string[] report = File.ReadAllLines(run.Report("EndorsementTableUpdaterReport.csv"));
+            Assert.Equal("Table, Endorsemnet, Success, Lookup Code, Code, Description, Revised Date, Short Des, Error Details", report[0]);
+            Assert.Equal(new[] { "Endorsement (FL),End_FL_9_1A,true", "Endorsement (FL),End_ALTA_8_1,true", "Endorsement (FL),End_FL_Navigational,true", "Endorsement (TX),End_ALTA_9_06,true" },
+                report.Skip(1).Select(line => string.Join(",", line.Split(',').Take(3))));
+            Assert.True(File.Exists(run.Report("EndorementTableComplete.csv")));
+        }
+
+        // Endorsements already in a table's ReadyBloc_SP# column are not added again.
+        [Fact]
+        public void SecondRunAddsNothing()
+        {
+            using (ProgramRun twice = new ProgramRun().Run())
+            {
+                string[] tables = twice.Tables();
+                Directory.Delete(Path.Combine(twice.ProgramRoot, "Reports"), true);
+                Assert.Equal(0, twice.Run().ExitCode);
+                Assert.Equal(tables, twice.Tables());
+                Assert.False(File.Exists(twice.Report("EndorsementTableUpdaterReport.csv")));
+                Assert.True(File.Exists(twice.Report("EndorementTableComplete.csv")));
+            }
         }
     }
 }
