@@ -7,7 +7,7 @@ namespace EndorsementTableUpdater.Tests
 {
     // The built program, laid out as bin/Debug/<program> under its own root folder, run as a user runs it
     // on a fresh copy of the sample server stubs/Dev_KVSelect.
-    public sealed class ProgramRun : IDisposable
+    public class ProgramRun : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("endorsements").FullName;
 

@@ -5,15 +5,44 @@ using Xunit;
 
 namespace EndorsementTableUpdater.Tests
 {
-    public class ProgramTests : IClassFixture<ProgramRun>
+    // The sample server after one run of the program, for the tests that read what that run did.
+    public class SampleRun : ProgramRun
+    {
+        public SampleRun() => Run();
+    }
+
+    public class ProgramTests : IClassFixture<SampleRun>
     {
         private const string IssuedDate = "Value = {{.Parent{TitleProduct}.IssuedDate}}";
         private const string EffectiveDate = "Value = {{.Parent{TitleProduct}.EffectiveDate}}";
         private readonly ProgramRun run;
 
-        public ProgramTests(ProgramRun run)
+        public ProgramTests(SampleRun run)
         {
-            this.run = run.Output == null ? run.Run() : run;
+            this.run = run;
+        }
+
+        [Fact]
+        public void SignInWithoutDefaultProfileChangesNoTable()
+        {
+            using (var server = new ProgramRun())
+            {
+                File.WriteAllText(Path.Combine(server.ServerData, "profiles.txt"), "Closer\n");
+                string[] tables = server.Tables();
+                Assert.Contains("Authentication to Server Failed", server.Run().Output);
+                Assert.Equal(tables, server.Tables());
+            }
+        }
+
+        // Items of a four-letter or "<State> State" bundle reach their state's table (AddsRowFromVarDocument); these reach none.
+        [Theory]
+        [InlineData("End_CM_Template")] // Content Manager Bundle
+        [InlineData("End_ESC_1")] // a bundle that no rule handles
+        [InlineData("End_GU_1")] // a "State" bundle whose name holds no known state
+        [InlineData("Form_Commitment_Cover")] // not an End_ item
+        public void LeavesOutItemsOfNoState(string item)
+        {
+            Assert.DoesNotContain(item, string.Concat(run.Tables()));
         }
 
         // Each missing endorsement gets a row read from its VAR_ document.
