@@ -16,15 +16,19 @@ namespace EndorsementTableUpdater.Tests
             var sample = new DirectoryInfo(AppContext.BaseDirectory);
             while (!Directory.Exists(Path.Combine(sample.FullName, "stubs", "Dev_KVSelect")))
                 sample = sample.Parent;
-            Copy(Path.Combine(sample.FullName, "stubs", "Dev_KVSelect"), ServerData);
-            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*.*"))
+            string sampleData = Path.Combine(sample.FullName, "stubs", "Dev_KVSelect");
+            foreach (string file in Directory.GetFiles(sampleData, "*", SearchOption.AllDirectories))
+                Copy(file, Path.Combine(ServerData, Path.GetRelativePath(sampleData, file)));
+            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory))
                 if (Path.GetFileName(file).StartsWith("BELLANEX_") || Path.GetFileName(file).StartsWith("SoftPro."))
-                    Copy(file, Path.Combine(ProgramRoot, "bin", "Debug", Path.GetFileName(file)));
+                    Copy(file, Path.Combine(ProgramFolder, Path.GetFileName(file)));
         }
 
         public string ServerData => Path.Combine(folder, "Dev_KVSelect");
 
         public string ProgramRoot => Path.Combine(folder, "program");
+
+        private string ProgramFolder => Path.Combine(ProgramRoot, "bin", "Debug");
 
         public string Output { get; private set; }
 
@@ -33,7 +37,7 @@ namespace EndorsementTableUpdater.Tests
         public ProgramRun Run()
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
-            start.ArgumentList.Add(Path.Combine(ProgramRoot, "bin", "Debug", "BELLANEX_Endorsement_Table_Updater.dll"));
+            start.ArgumentList.Add(Path.Combine(ProgramFolder, "BELLANEX_Endorsement_Table_Updater.dll"));
             start.Environment["SELECT_SERVER_DATA"] = ServerData;
             using (Process process = Process.Start(start))
             {
@@ -46,10 +50,8 @@ namespace EndorsementTableUpdater.Tests
             return this;
         }
 
-        public string[] Table(string state) => File.ReadAllLines(Path.Combine(ServerData, "lookups", "Endorsement (" + state + ").tsv"));
-
         public string[] Row(string state, string endorsement) =>
-            Table(state).Select(line => line.Split('\t')).Single(row => row[5] == endorsement);
+            File.ReadAllLines(Path.Combine(ServerData, "lookups", "Endorsement (" + state + ").tsv")).Select(line => line.Split('\t')).Single(row => row[5] == endorsement);
 
         public string Report(string file) => Path.Combine(ProgramRoot, "Reports", DateTime.Now.ToString("yyyyMMdd"), file);
 
@@ -57,14 +59,10 @@ namespace EndorsementTableUpdater.Tests
 
         public void Dispose() => Directory.Delete(folder, true);
 
-        private static void Copy(string source, string target)
+        private static void Copy(string file, string target)
         {
-            foreach (string file in File.Exists(source) ? new[] { source } : Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string to = File.Exists(source) ? target : Path.Combine(target, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
         }
     }
 }
