@@ -60,6 +60,10 @@ namespace EndorsementTableUpdater
             {
                 return "LA";
             }
+            if (tempbundleName.Contains("west virginia"))
+            {
+                return "WV";
+            }
             if (tempbundleName.Contains("virginia"))
             {
                 return "VA";
@@ -159,6 +163,10 @@ namespace EndorsementTableUpdater
             if (tempbundleName.Contains("south carolina"))
             {
                 return "SC";
+            }
+            if (tempbundleName.Contains("arkansas"))
+            {
+                return "AR";
             }
             if (tempbundleName.Contains("kansas"))
             {

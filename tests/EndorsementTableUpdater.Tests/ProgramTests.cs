@@ -39,6 +39,7 @@ namespace EndorsementTableUpdater.Tests
         [InlineData("End_CM_Template")] // Content Manager Bundle
         [InlineData("End_ESC_1")] // a bundle that no rule handles
         [InlineData("End_GU_1")] // a "State" bundle whose name holds no known state
+        [InlineData("End_AR_1")] // Arkansas, whose name holds "kansas"
         [InlineData("Form_Commitment_Cover")] // not an End_ item
         public void LeavesOutItemsOfNoState(string item)
         {
@@ -51,6 +52,7 @@ namespace EndorsementTableUpdater.Tests
         [InlineData("FL", "FL_9_1A", "FL 9_1A", "Owner's Policy (Rev. 1-15-14) Adopted 10/1/08 ", "Florida Form 9.1A ", "2008-10-01")]
         [InlineData("FL", "ALTA_8_1", "ALTA 8.1", "ALTA Endorsement 8.1 ", "ALTA 8.1 Environmental Protection Lien ", "")]
         [InlineData("FL", "FL_Navigational", "FL Navigational", "Missing Document", "Missing Document", "")]
+        [InlineData("WV", "WV_1", "WV 1", "Missing Document", "Missing Document", "")] // West Virginia, whose name holds "virginia"
         public void AddsRowFromVarDocument(string state, string lookupCode, string code, string description, string shortDescription, string revisedDate)
         {
             Assert.Equal(0, run.ExitCode);
@@ -63,7 +65,7 @@ namespace EndorsementTableUpdater.Tests
         {
             string[] report = File.ReadAllLines(run.Report("EndorsementTableUpdaterReport.csv"));
             Assert.Equal("Table, Endorsemnet, Success, Lookup Code, Code, Description, Revised Date, Short Des, Error Details", report[0]);
-            Assert.Equal(new[] { "Endorsement (FL),End_FL_9_1A,true", "Endorsement (FL),End_ALTA_8_1,true", "Endorsement (FL),End_FL_Navigational,true", "Endorsement (TX),End_ALTA_9_06,true" },
+            Assert.Equal(new[] { "Endorsement (FL),End_FL_9_1A,true", "Endorsement (FL),End_ALTA_8_1,true", "Endorsement (FL),End_FL_Navigational,true", "Endorsement (TX),End_ALTA_9_06,true", "Endorsement (WV),End_WV_1,true" },
                 report.Skip(1).Select(line => string.Join(",", line.Split(',').Take(3))));
             Assert.True(File.Exists(run.Report("EndorementTableComplete.csv")));
         }
