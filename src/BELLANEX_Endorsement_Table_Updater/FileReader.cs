@@ -28,13 +28,13 @@ namespace EndorsementTableUpdater
         private static string AddDocumentInfo(IDocumentManager DocumentManager, Data.LookupTableDocumentInfo documentInfoStruct, string endorsementTitle)
         {
 
-            foreach(var i in DocumentManager.Documents)
+            foreach(var document in DocumentManager.Documents)
             {
                 string varString = "VAR_" + endorsementTitle;
-                if (i.Title == varString)
+                if (document.Title == varString)
                 {
                     Console.WriteLine(" - - Working: Var_" + endorsementTitle);
-                    return DescRevDateShortDesc(i, documentInfoStruct);
+                    return DescRevDateShortDesc(document, documentInfoStruct);
                 }
 
             }
@@ -108,14 +108,14 @@ namespace EndorsementTableUpdater
             {
 
 
-                string gethem = "";
-                string getheedm = "";
+                string shortDescription = "";
+                string description = "";
                 string revDate = "";
                 string revEmailDate = "";
                 while (sr.EndOfStream == false)
                 {
                     string currentLine = sr.ReadLine();
-                    string[] headerMessageArray = currentLine.ToString().Split(new[] { "VAR" }, StringSplitOptions.None);
+                    string[] headerMessageArray = currentLine.Split(new[] { "VAR" }, StringSplitOptions.None);
                     if (headerMessageArray.Length > 1)
                     {
                         string varTitle = headerMessageArray[1].Split('(')[0].Trim();
@@ -136,7 +136,7 @@ namespace EndorsementTableUpdater
                             {
 
 
-                                gethem = gethem + varContent + " ";
+                                shortDescription = shortDescription + varContent + " ";
 
                                 break;
                             }
@@ -146,7 +146,7 @@ namespace EndorsementTableUpdater
                             if (varTitle == varfoot.Trim())
                             {
 
-                                getheedm = getheedm + varContent + " ";
+                                description = description + varContent + " ";
                                 break;
                             }
                         }
@@ -167,24 +167,22 @@ namespace EndorsementTableUpdater
                     revDate = revEmailDate;
                 }
 
-                return revDate + "|" + gethem + "|" + getheedm;
+                return revDate + "|" + shortDescription + "|" + description;
 
             }
         }
 
         private static string LookUpCode(string documentName)
         {
-            string lookUpCode = documentName.Replace("End_", "");
-            return lookUpCode;
+            return documentName.Replace("End_", "");
 
         }
 
         private static bool IsDigitsOnly(string value)
         {
-            string s = value;
-            for (int i = 0; i < s.Length; i++)
+            for (int i = 0; i < value.Length; i++)
             {
-                char c = s[i];
+                char c = value[i];
                 if (c < '0' || c > '9')
                     return false;
             }
@@ -196,28 +194,27 @@ namespace EndorsementTableUpdater
             string code = documentName.Replace("End_", "");
             string[] codeArray = code.Split('_');
 
-            string c1253Code = "";
+            string formattedCode = "";
 
             for (int i = 0; i < codeArray.Length; i++)
             {
                 if (i == 0)
                 {
-                    c1253Code += codeArray[0];
+                    formattedCode += codeArray[0];
                 }
                 if (i == 1)
                 {
-                    c1253Code += " " + codeArray[1];
+                    formattedCode += " " + codeArray[1];
                 }
                 if (i == 2)
                 {
-                    bool temp = IsDigitsOnly(codeArray[2]);
-                    if (temp)
+                    if (IsDigitsOnly(codeArray[2]))
                     {
-                        c1253Code += "." + codeArray[2];
+                        formattedCode += "." + codeArray[2];
                     }
                     else
                     {
-                        c1253Code += "_" + codeArray[2];
+                        formattedCode += "_" + codeArray[2];
                     }
 
                 }
@@ -228,7 +225,7 @@ namespace EndorsementTableUpdater
 
 
             }
-            return c1253Code;
+            return formattedCode;
 
 
         }
