@@ -31,9 +31,9 @@ namespace EndorsementTableUpdater
             data.currentTableName = tableName;
             data.currentTable = table;
             data.readyBlockIndex = 0;
-            foreach (var i in table.Columns)
+            foreach (var column in table.Columns)
             {
-                if (i.Name == "ReadyBloc_SP#")
+                if (column.Name == "ReadyBloc_SP#")
                 {
                     break;
                 }
@@ -117,9 +117,9 @@ namespace EndorsementTableUpdater
                     try
                     {
                         DateTimeFormatInfo enUSDateTimeFormat = new DateTimeFormatInfo();
-                        DateTime date2 = DateTime.ParseExact(documentInfoStruct.revisedDate, "MM/dd/yy", enUSDateTimeFormat);
-                        ILookupValue ShortDescriptionVal = newRow.NewValue(false, date2);
-                        newRow["RevisedDate_SP#"] = ShortDescriptionVal;
+                        DateTime revisedDate = DateTime.ParseExact(documentInfoStruct.revisedDate, "MM/dd/yy", enUSDateTimeFormat);
+                        ILookupValue revisedDateVal = newRow.NewValue(false, revisedDate);
+                        newRow["RevisedDate_SP#"] = revisedDateVal;
                     }
                     catch (Exception e)
                     {
@@ -132,7 +132,7 @@ namespace EndorsementTableUpdater
                 {
                     lookups.ApplyChanges(schema);
                     string outputString = data.currentTableName.Replace(",", "") + "," + endorsementTitle.Replace(",", "") + ",true," + documentInfoStruct.lookupCode.Replace(",", "") + "," + documentInfoStruct.code.Replace(",", "")
-                    + "," + documentInfoStruct.description.Replace(",", "") + "," + documentInfoStruct.revisedDate.Replace(",", "") + "," + documentInfoStruct.shortDes.Replace(",", "") + ","??"";
+                    + "," + documentInfoStruct.description.Replace(",", "") + "," + documentInfoStruct.revisedDate.Replace(",", "") + "," + documentInfoStruct.shortDes.Replace(",", "") + ",";
                     Data.AddCSVLine(outputString);
                     Console.WriteLine(" - - - - Success");
                 }
