@@ -22,11 +22,11 @@ namespace EndorsementTableUpdater
             ss.ChooseProfile += ss_ChooseProfile;
             Console.WriteLine("Default Profile Entered");
 
-            string s3;
-            if (!ss.TryAuthenticate(out s3))
+            string failureMessage;
+            if (!ss.TryAuthenticate(out failureMessage))
             {
                 Console.WriteLine("Authentication to Server Failed");
-                Console.WriteLine(s3);
+                Console.WriteLine(failureMessage);
                 Console.ReadLine();
             }
             else
