@@ -205,33 +205,31 @@ namespace EndorsementTableUpdater
             string time = DateTime.Now.ToString("yyyyMMdd");
             string directoryString = Program.rootDirectory + "/Reports/" + time;
             string CSV = "/EndorsementTableUpdaterReport.csv";
-            string directoryPointString = directoryString + CSV;
+            string reportPath = directoryString + CSV;
 
             // Determine whether the directory exists. 
-            bool isExists = System.IO.Directory.Exists(directoryString);
-
-            if (!isExists)
+            if (!System.IO.Directory.Exists(directoryString))
             {
                 System.IO.Directory.CreateDirectory(directoryString);
             }
 
-            if (!System.IO.File.Exists(directoryPointString))
+            if (!System.IO.File.Exists(reportPath))
             {
                 string header = "Table, Endorsemnet, Success, Lookup Code, Code, Description, Revised Date, Short Des, Error Details";
-                System.IO.File.WriteAllText(directoryPointString, header);
+                System.IO.File.WriteAllText(reportPath, header);
             }
 
-            System.IO.File.AppendAllText(directoryPointString, "\n" + csvLine);
+            System.IO.File.AppendAllText(reportPath, "\n" + csvLine);
         }
 
         public static void WriteCSVComplete()
         {
             string time = DateTime.Now.ToString("yyyyMMdd");
-            string directoryString = Program.rootDirectory + "/Reports/" + time + "/EndorementTableComplete.csv";
-            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(directoryString));
-            if (!System.IO.File.Exists(directoryString))
+            string completePath = Program.rootDirectory + "/Reports/" + time + "/EndorementTableComplete.csv";
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(completePath));
+            if (!System.IO.File.Exists(completePath))
             {
-                System.IO.File.WriteAllText(directoryString, " ");
+                System.IO.File.WriteAllText(completePath, " ");
             }
 
         }
